@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FixedPoints : MonoBehaviour
+{
+    public Transform[] points;
+    public Transform[] endpoints;
+}
