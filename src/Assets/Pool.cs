@@ -45,10 +45,10 @@ public class Pool : MonoBehaviour {
 				return objTemp;
 			}
 		}
-		for (int i = 0; i < poolList.Count; i++) {
-			if (id == poolList [i].id) {
-				poolList [i].inPool = false;
-				objTemp = Instantiate (poolList [i].gameObject, new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform) as GameObject;
+		for (int i = 0; i < itemList.Count; i++) {
+			if (id == itemList [i].id) {
+				itemList [i].inPool = false;
+				objTemp = Instantiate (itemList [i].gameObject, new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform) as GameObject;
 				return objTemp;
 			}
 		}
@@ -65,10 +65,10 @@ public class Pool : MonoBehaviour {
 				return objTemItem;
 			}
 		}
-		for (int i = 0; i < poolList.Count; i++) {
-			if (id == poolList [i].id) {
-				poolList [i].inPool = false;
-				objTemItem = Instantiate (poolList [i], new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform) as poolItem;
+		for (int i = 0; i < itemList.Count; i++) {
+			if (id == itemList [i].id) {
+				itemList [i].inPool = false;
+				objTemItem = Instantiate (itemList [i], new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform) as poolItem;
 				return objTemItem;
 			}
 		}
