@@ -68,6 +68,7 @@ public class GameTests : IDisposable
         Assert.True(scene.Cells > 0);
     }
 
+    // Sends a box down the middle lane from the given height, as EnemySpawner does.
     EnemyUnit Spawn(string id, float height)
     {
         var box = root.pool.getObj(id);
