@@ -154,7 +154,8 @@ public class Scene
         return buttons.Any(b => b.name == name);
     }
 
-    public int Lane => (int)System.Math.Round((car.transform.position.x + 2) / 2);
+    public int Lane => LaneOf(car.transform);
+    public static int LaneOf(Transform t) => (int)System.Math.Round((t.position.x + 2) / 2);
     public int Cells => root.car.battery.batterySet.Count(c => c.transform.localScale.y > 0.001f);
     public IEnumerable<EnemyUnit> Boxes => InFlight<EnemyUnit>().Where(b => b.sp.enabled);
     public IEnumerable<T> InFlight<T>() => Enumerable.Range(0, root.pool.poolHolder.transform.childCount)
@@ -179,7 +180,7 @@ public class Scene
         seen.Add(root.car.effects.carModel.activeSelf ? $"car in lane {Lane}" : "car blown up");
         var outline = root.car.battery.batteryOutter.color;
         seen.Add($"battery {Cells}/5{(outline.g < 0.5f ? " (outline red)" : "")}");
-        seen.Add("boxes: " + (Boxes.Any() ? string.Join(", ", Boxes.Select(b => $"{(b.CompareTag("Box") ? "blue" : "red")} lane {(int)System.Math.Round((b.transform.position.x + 2) / 2)} y={b.transform.position.y:0.0}")) : "none"));
+        seen.Add("boxes: " + (Boxes.Any() ? string.Join(", ", Boxes.Select(b => $"{(b.CompareTag("Box") ? "blue" : "red")} lane {LaneOf(b.transform)} y={b.transform.position.y:0.0}")) : "none"));
         seen.Add($"lasers: {InFlight<Laser>().Count()}");
         var popups = InFlight<poolItem>().Where(p => p.id == "_1" || p.id == "_5").Select(p => "+" + p.id[1]).ToList();
         if (popups.Any())

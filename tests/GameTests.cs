@@ -131,7 +131,7 @@ public class GameTests : IDisposable
         Until(() =>
         {
             foreach (var box in scene.Boxes)
-                seen.Add((box.gameObject.tag, (int)Math.Round(box.transform.position.x / 2 + 1)));
+                seen.Add((box.gameObject.tag, Scene.LaneOf(box.transform)));
             aside ??= scene.Boxes.FirstOrDefault(b => b.transform.position.x != 0);
             if (aside != null && !pooled && aside.gameObject.activeSelf)
                 lastHeight = aside.transform.position.y;
