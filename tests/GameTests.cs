@@ -17,6 +17,7 @@ public class GameTests : IDisposable
     {
         Console.SetOut(output);
         UnityEngine.Random.InitState(1);
+        PlayerPrefs.DeleteAll();
         scene = new Scene();
         root = scene.root;
         Host.Frame();
@@ -245,6 +246,14 @@ public class GameTests : IDisposable
         Assert.Contains("♪ batteryFull", Heard());
         Host.Run(0.3f);
         Assert.Equal(5, scene.Cells);
+        // A crash while the battery still refills stops it for good: no draining, no second game over.
+        Heard();
+        Spawn("_bb", -2.5f);
+        Spawn("_rb", -2.4f);
+        Assert.True(Until(() => Crashed, 0.2f));
+        Host.Run(16);
+        Assert.Equal(5, scene.Cells);
+        Assert.Single(Heard().Split('\n'), line => line == "♪ selfBlast");
     }
 
     [Fact]
@@ -310,6 +319,11 @@ public class GameTests : IDisposable
         Assert.True(Until(() => Crashed));
         Host.Run(5);
         Assert.Equal(("0", "5"), (root.ui.currentScore.text, root.ui.highScoreGameover.text));
+        var relaunched = new Scene();
+        Host.Frame();
+        Assert.Equal("5", relaunched.root.ui.highScoreHomeScreen.text);
+        relaunched.Click("play");
+        Assert.False(relaunched.tutorial.activeSelf);
     }
 
     [Fact]
@@ -378,5 +392,15 @@ public class GameTests : IDisposable
         Assert.Equal("5", Score);
         Assert.Equal(5, scene.InFlight<poolItem>().Count(p => p.id == "_1"));
         Assert.DoesNotContain("Id Not Found", Heard());
+        // A sample holder's child without poolItem is passed over.
+        var samples = new GameObject("Samples");
+        new GameObject("Label").transform.SetParent(samples.transform);
+        UnityEngine.Object.Instantiate(root.pool.sampleItem.GetChild(4).gameObject, Vector3.zero, Quaternion.identity, samples.transform);
+        var holder = new GameObject("Pool");
+        holder.SetActive(false);
+        var pool = holder.AddComponent<Pool>();
+        pool.sampleItem = samples.transform;
+        holder.SetActive(true);
+        Assert.Equal(3, pool.poolList.Count);
     }
 }

@@ -20,7 +20,8 @@ public class Pool : MonoBehaviour {
 		poolHolder.transform.localPosition=new Vector3(0,0,0);
 		for (int i=0; i<sampleItem.childCount; i++) {
 			try{
-				itemList.Add (sampleItem.GetChild (i).gameObject.GetComponent<poolItem>());
+				if (sampleItem.GetChild (i).gameObject.GetComponent<poolItem>() != null)
+					itemList.Add (sampleItem.GetChild (i).gameObject.GetComponent<poolItem>());
 			}catch{}
 		}
 

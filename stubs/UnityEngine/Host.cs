@@ -32,7 +32,6 @@ namespace UnityEngine
             frame = 0;
             now = 0;
             touched = null;
-            PlayerPrefs.DeleteAll();
             Advertisement.gameId = null;
         }
 

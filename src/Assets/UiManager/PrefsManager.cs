@@ -8,7 +8,6 @@ public class PrefsManager : MonoBehaviour {
 
 	void Awake()
 	{
-        PlayerPrefs.DeleteAll();
 		highScore = 0;
 		firsttime = true;
 		if (PlayerPrefs.HasKey ("HS")) {

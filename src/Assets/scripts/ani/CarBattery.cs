@@ -90,6 +90,7 @@ public class CarBattery : MonoBehaviour
     public void StopCar()
     {
         StopCoroutine("ConsumeBattery");
+        StopCoroutine("ChargeBattery");
     }
 
     IEnumerator _scaleDownObj(Transform trans, Vector3 tragetScale, float effectTime = 0.33f, string curve = "l")
