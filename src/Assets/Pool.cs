@@ -20,8 +20,9 @@ public class Pool : MonoBehaviour {
 		poolHolder.transform.localPosition=new Vector3(0,0,0);
 		for (int i=0; i<sampleItem.childCount; i++) {
 			try{
-				if (sampleItem.GetChild (i).gameObject.GetComponent<poolItem>() != null)
-					itemList.Add (sampleItem.GetChild (i).gameObject.GetComponent<poolItem>());
+				poolItem item = sampleItem.GetChild (i).gameObject.GetComponent<poolItem>();
+				if (item != null)
+					itemList.Add (item);
 			}catch{}
 		}
 
