@@ -29,7 +29,7 @@ public class Pool : MonoBehaviour {
 
 		for (int i=0; i<itemList.Count; i++) {
 			for (int n = 0; n < itemList [i].numberOfObjs; n++) {
-				objTemp = Instantiate (itemList [i].gameObject, new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform) as GameObject;
+				objTemp = Instantiate (itemList [i].gameObject, new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform);
 				objTemp.GetComponent<poolItem> ().inPool = true;
 				objTemp.transform.localPosition=new Vector3(0,0,0);
 				poolList.Add (objTemp.GetComponent<poolItem> ());
@@ -50,8 +50,7 @@ public class Pool : MonoBehaviour {
 		for (int i = 0; i < itemList.Count; i++) {
 			if (id == itemList [i].id) {
 				itemList [i].inPool = false;
-				objTemp = Instantiate (itemList [i].gameObject, new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform) as GameObject;
-				return objTemp;
+				return Instantiate (itemList [i].gameObject, new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform);
 			}
 		}
 		print ("Id Not Found "+id);
@@ -70,8 +69,7 @@ public class Pool : MonoBehaviour {
 		for (int i = 0; i < itemList.Count; i++) {
 			if (id == itemList [i].id) {
 				itemList [i].inPool = false;
-				objTemItem = Instantiate (itemList [i], new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform) as poolItem;
-				return objTemItem;
+				return Instantiate (itemList [i], new Vector3 (0, 0, 0), Quaternion.identity, poolHolder.transform);
 			}
 		}
 		print ("Id Not Found "+id);

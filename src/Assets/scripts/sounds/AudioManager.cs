@@ -54,7 +54,7 @@ public class AudioManager : MonoBehaviour
     {
 
 
-        GameObject obj = (GameObject)Instantiate(audioTemp);
+        GameObject obj = Instantiate(audioTemp);
         obj.transform.SetParent(transform);
         AudioSource source = obj.GetComponent<AudioSource>();
         source.playOnAwake = false;
