@@ -64,11 +64,11 @@ public class TransformAnimations : MonoBehaviour
 			trans.transform.localScale = tragetScale;
 		}
 	}
-	public void volumeChange (AudioSource trans, float tragetScale, float effectTime=0.33f, string curve ="l",float delay =0)
+	public void volumeChange (AudioSource source, float targetVolume, float effectTime=0.33f, string curve ="l",float delay =0)
 	{
-		StartCoroutine (_volumeChange (trans, Linar,tragetScale, effectTime,curve,delay));
+		StartCoroutine (_volumeChange (source, Linar,targetVolume, effectTime,curve,delay));
 	}
-	IEnumerator _volumeChange (AudioSource trans, AnimationCurve ac,float tragetScale,  float effectTime=0.33f, string curve ="l",float delay=0)
+	IEnumerator _volumeChange (AudioSource source, AnimationCurve ac,float targetVolume,  float effectTime=0.33f, string curve ="l",float delay=0)
 	{
 		yield return new WaitForSeconds (delay);
 		AnimationCurve anims;
@@ -82,18 +82,18 @@ public class TransformAnimations : MonoBehaviour
 			anims = easeInOut;
 
 		float timer = 0f;
-		float localScale = trans.volume;
+		float startVolume = source.volume;
 		while (timer <= effectTime) {
 			try{
-				trans.volume = Mathf.Lerp (localScale, tragetScale, (anims.Evaluate (timer / effectTime)));
+				source.volume = Mathf.Lerp (startVolume, targetVolume, (anims.Evaluate (timer / effectTime)));
 			}catch{
 				timer=effectTime;
 			}
 			timer += Time.deltaTime;
 			yield return null;
 		}
-		if (trans != null) {
-			trans.volume= tragetScale;
+		if (source != null) {
+			source.volume= targetVolume;
 		}
 	}
 
@@ -141,11 +141,11 @@ public class TransformAnimations : MonoBehaviour
 		}
 	}
 
-	public void makeObjRotate (Transform trans, Vector3 targetPos, string world="w",float effectTime=0.33f, string curve ="l",float delay=0)
+	public void makeObjRotate (Transform trans, Vector3 targetAngles, string world="w",float effectTime=0.33f, string curve ="l",float delay=0)
 	{
-		StartCoroutine (_RotateObj (trans,world,  targetPos,  effectTime,  curve, delay));
+		StartCoroutine (_RotateObj (trans,world,  targetAngles,  effectTime,  curve, delay));
 	}
-	IEnumerator _RotateObj (Transform trans, string world,  Vector3 targetPos,  float effectTime, string curve, float delay)
+	IEnumerator _RotateObj (Transform trans, string world,  Vector3 targetAngles,  float effectTime, string curve, float delay)
 	{
 		AnimationCurve anims;
 		if (curve == "l")
@@ -158,18 +158,18 @@ public class TransformAnimations : MonoBehaviour
 			anims = easeInOut;			
 		yield return new WaitForSeconds (delay);
 		float timer = 0f;
-		Vector3 pos;
+		Vector3 startAngles;
 		if (world== "w")
-			pos=trans.transform.eulerAngles;
+			startAngles=trans.transform.eulerAngles;
 		else
-			pos=trans.transform.localEulerAngles;
+			startAngles=trans.transform.localEulerAngles;
 
 		while (timer <= effectTime) {
 			try{
 				if (world== "w"){
-					trans.transform.eulerAngles = Vector3.Lerp (pos, targetPos, (anims.Evaluate (timer / effectTime)));}
+					trans.transform.eulerAngles = Vector3.Lerp (startAngles, targetAngles, (anims.Evaluate (timer / effectTime)));}
 				else{
-					trans.transform.localEulerAngles = Vector3.Lerp (pos, targetPos, (anims.Evaluate (timer / effectTime)));}
+					trans.transform.localEulerAngles = Vector3.Lerp (startAngles, targetAngles, (anims.Evaluate (timer / effectTime)));}
 			}catch{
 				timer=effectTime;
 			}
@@ -179,17 +179,17 @@ public class TransformAnimations : MonoBehaviour
 		if(trans!=null)
 		{
 			if (world== "w")
-				trans.transform.eulerAngles=targetPos;
+				trans.transform.eulerAngles=targetAngles;
 			else
-				trans.transform.localEulerAngles=targetPos;
+				trans.transform.localEulerAngles=targetAngles;
 		}
 	}
 
-	public void makeObjRotate (Transform trans, Quaternion targetPos, string world="w",float effectTime=0.33f, string curve ="l",float delay=0)
+	public void makeObjRotate (Transform trans, Quaternion targetRotation, string world="w",float effectTime=0.33f, string curve ="l",float delay=0)
 	{
-		StartCoroutine (_RotateObj (trans,world,  targetPos,  effectTime,  curve, delay));
+		StartCoroutine (_RotateObj (trans,world,  targetRotation,  effectTime,  curve, delay));
 	}
-	IEnumerator _RotateObj (Transform trans, string world,  Quaternion targetPos,  float effectTime, string curve, float delay)
+	IEnumerator _RotateObj (Transform trans, string world,  Quaternion targetRotation,  float effectTime, string curve, float delay)
 	{
 		AnimationCurve anims;
 		if (curve == "l")
@@ -202,17 +202,17 @@ public class TransformAnimations : MonoBehaviour
 			anims = easeInOut;			
 		yield return new WaitForSeconds (delay);
 		float timer = 0f;
-		Quaternion pos;
+		Quaternion startRotation;
 		if (world== "w")
-			pos=trans.transform.rotation;
+			startRotation=trans.transform.rotation;
 		else
-			pos=trans.transform.localRotation;
+			startRotation=trans.transform.localRotation;
 		while (timer <= effectTime) {
 			try{
 				if (world== "w"){
-					trans.transform.rotation = Quaternion.Lerp (pos, targetPos, (anims.Evaluate (timer / effectTime)));}
+					trans.transform.rotation = Quaternion.Lerp (startRotation, targetRotation, (anims.Evaluate (timer / effectTime)));}
 				else{
-					trans.transform.localRotation = Quaternion.Lerp (pos, targetPos, (anims.Evaluate (timer / effectTime)));}
+					trans.transform.localRotation = Quaternion.Lerp (startRotation, targetRotation, (anims.Evaluate (timer / effectTime)));}
 			}catch{
 				timer=effectTime;
 			}
@@ -222,9 +222,9 @@ public class TransformAnimations : MonoBehaviour
 		if(trans!=null)
 		{
 			if (world== "w")
-				trans.transform.rotation=targetPos;
+				trans.transform.rotation=targetRotation;
 			else
-				trans.transform.localRotation=targetPos;
+				trans.transform.localRotation=targetRotation;
 		}
 	}
 

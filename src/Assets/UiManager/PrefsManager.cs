@@ -34,13 +34,13 @@ public class PrefsManager : MonoBehaviour {
 		firsttime = false;
 		PlayerPrefs.SetInt ("first", 1);
 	}
-	public void UpdateScore(int ss)
+	public void UpdateScore(int score)
 	{
 		scoreUpdated = false;
-		if (ss > highScore) {
+		if (score > highScore) {
 			scoreUpdated = true;
-			highScore = ss;
-			PlayerPrefs.SetInt ("HS", ss);
+			highScore = score;
+			PlayerPrefs.SetInt ("HS", score);
 		}
 	}
 }
